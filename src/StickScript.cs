@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class StickScript : Item {
+    /// <summary>
+    /// Collecting hides the pickup rather than destroying it.
+    /// </summary>
+    public override void Interact()
+    {
+        gameObject.SetActive(false);
+        PState.AddResource(ResourceGatheredEvent.ResourceType.STICK);
+    }
+}
