@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEditor;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -21,9 +22,8 @@ public static class Commands
 
     public static void Run(string line, TextWriter output)
     {
-        int hash = line.IndexOf('#');
-        if (hash >= 0)
-            line = line.Substring(0, hash);
+        // A comment starts with a '#' that begins a word, so NAME#N stays whole.
+        line = Regex.Replace(line, @"(^|\s)#.*", "");
         string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return;

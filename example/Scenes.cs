@@ -450,7 +450,7 @@ public static class Scenes
         timer.QGame = quit;
         enemyHealth.QGame = quit;
 
-        PauseMenu pause = pauseCanvas.AddComponent<PauseMenu>();
+        PauseMenu pause = new GameObject("Pause").AddComponent<PauseMenu>();
         pause.mainUI = quit.mainUI;
         pause.pauseUI = quit.pauseMenu;
         pause.mainPanel = UI(pauseCanvas.transform, "MainPanel").GetComponent<RectTransform>();

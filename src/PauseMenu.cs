@@ -203,8 +203,8 @@ public class PauseMenu : MonoBehaviour
 
         save.log = logger.events;
 
-        save.snapHeight = logger.shots[0].texture.height;
-        save.snapWidth = logger.shots[0].texture.width;
+        save.snapHeight = (int)logger.shots[0].rect.height;
+        save.snapWidth = (int)logger.shots[0].rect.width;
         save.snapCount = logger.shots.Count;
         const int snapThreshold = 16384;
         int rowsPerCol = snapThreshold / save.snapHeight;
@@ -222,7 +222,7 @@ public class PauseMenu : MonoBehaviour
         int i = 0;
         foreach(Sprite snapshot in logger.shots)
         {
-            snapSheet.SetPixels((i / rowsPerCol) * snapWidth, (i % rowsPerCol) * snapHeight, snapWidth, snapHeight, snapshot.texture.GetPixels());
+            snapSheet.SetPixels((i / rowsPerCol) * snapWidth, (i % rowsPerCol) * snapHeight, snapWidth, snapHeight, snapshot.texture.GetPixels((int)snapshot.rect.x, (int)snapshot.rect.y, snapWidth, snapHeight));
             i++;
         }
         byte[] imageBytes = snapSheet.EncodeToJPG();

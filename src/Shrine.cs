@@ -48,6 +48,9 @@ public class Shrine : Shribble {
         rubble.gameObject.SetActive(true);
         ShrineManager.Instance().Set(rubble, index);
         rubble.Terminate();
+        // Destroy waits for the end of the frame; a subclass's Update must not put its effect
+        // back before then.
+        enabled = false;
         Destroy(gameObject);
     }
 }

@@ -55,10 +55,8 @@ public class TimelineManager : MonoBehaviour
             notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
             notch.GetComponent<TimelineNotch>().detailText = this.detailText;
 
-            // The end event still gets a notch instantiated and placed, but it breaks before being
-            // stored in the array, so the next redraw does not destroy it.
-            if (ge.type == GameEvent.GameEventType.END_GAME_EVENT) break;
             notches[i++] = notch;
+            if (ge.type == GameEvent.GameEventType.END_GAME_EVENT) break;
         }
     }
 

@@ -22,9 +22,11 @@ public abstract class GameTest : IDisposable
         Program.Start(dir);
     }
 
+    // A script's exception is logged and the frame goes on, as in Unity; none may happen.
     public void Dispose()
     {
         Directory.Delete(dir, true);
+        Assert.Empty(Host.Exceptions);
     }
 
     protected static void Do(params string[] lines)

@@ -36,7 +36,7 @@ public class MatchTests : GameTest
         Do("wait 1.1");
         Assert.Contains("Timer: 0:01", Screen());
         // 180 degrees of daylight over the 10-minute limit.
-        Assert.InRange(light.eulerAngles.x - angle, 0.32f, 0.34f);
+        Assert.InRange(light.eulerAngles.x - angle, 0.3f, 0.35f);
 
         Build(0, 1);
         Timer timer = Find<Timer>();

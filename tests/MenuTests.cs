@@ -48,8 +48,9 @@ public class MenuTests : GameTest
         player.transform.position = new Vector3(3, 1, 4);
         Build(0, 3);
         Find<Timer>().SetTime(65);
+        Do("wait 1.1");
         Scenes.EState.HP = 70;
-        Do("wait 1.1", "click PauseMenu.SaveGame 1");
+        Do("click PauseMenu.SaveGame 1");
         Logger saved = Find<Logger>();
         int events = saved.events.Count, shots = saved.shots.Count;
 
@@ -63,8 +64,8 @@ public class MenuTests : GameTest
         Assert.Equal(1, Scenes.PState.sticks);
         Assert.Equal(70, Scenes.EState.HP, 0);
         Assert.InRange(Find<Timer>().GetTime(), 66, 66.2);
-        // The light skips the clock's 66 s at 0.3 degrees a second.
-        Assert.InRange(Named("Directional Light").transform.eulerAngles.x, 19.5f, 20.5f);
+        // The light skips the clock's 66 s at 0.3 degrees a second, about its axis tilted by 15.
+        Assert.InRange(Named("Directional Light").transform.eulerAngles.x, 18.5f, 20);
         Shribble slot = Slot(0);
         Assert.True(slot is FlowerShrine && slot.isPlayers);
         Logger logger = Find<Logger>();

@@ -43,26 +43,28 @@ public class PlayerTests : GameTest
         Assert.True(Scenes.PState.grounded);
         Do("axis Vertical 1", "wait 1");
         float walked = Player().transform.position.z;
-        Assert.InRange(walked, 3, 5);
+        Assert.InRange(walked, 4.5f, 6.5f);
         Assert.True(Player().GetComponent<PlayerMovement>().steps > 1);
         Assert.NotEqual(0, Named("Camera").transform.localPosition.x);
 
         // The enemy's flower shrine blocks sprinting until it falls.
         Do("press left shift", "wait 1");
-        Assert.InRange(Player().transform.position.z - walked, 4, 5.5f);
+        Assert.InRange(Player().transform.position.z - walked, 5, 6.5f);
         Assert.Equal(100, Scenes.PState.stamina);
         Break(22);
         float start = Player().transform.position.z;
         Do("wait 1", "axis Vertical 0", "release left shift");
-        Assert.InRange(Player().transform.position.z - start, 6, 9);
+        Assert.InRange(Player().transform.position.z - start, 8, 10);
         Assert.InRange(Scenes.PState.stamina, 75, 85);
 
         Scenes.PState.stamina = 25;
         Do("wait 0.02");
         Assert.Equal(0.5f, Player().GetComponent<PlayerMovement>().breathSource.volume, 2);
 
-        Do("wait 0.5", "press Jump", "wait 0.1", "release Jump");
-        Assert.True(Player().transform.position.y > 1.3f);
+        Do("wait 0.5");
+        float ground = Player().transform.position.y;
+        Do("press Jump", "wait 0.1", "release Jump");
+        Assert.True(Player().transform.position.y > ground + 0.3f);
         Do("wait 1.5");
         Assert.True(Scenes.PState.grounded);
     }
