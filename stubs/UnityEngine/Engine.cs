@@ -472,10 +472,7 @@ public static class Debug
 
 public static class Random
 {
-    private static System.Random rng = new System.Random();
-
-    /// <summary>Host API: makes the sequence repeatable.</summary>
-    public static void InitState(int seed) => rng = new System.Random(seed);
+    private static readonly System.Random rng = new System.Random();
 
     public static float value => (float)rng.NextDouble();
 

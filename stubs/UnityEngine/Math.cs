@@ -15,8 +15,6 @@ public struct Vector2
         this.y = y;
     }
 
-    public static Vector2 zero => new Vector2(0, 0);
-
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
@@ -38,13 +36,10 @@ public struct Vector3
     }
 
     public static Vector3 zero => new Vector3(0, 0, 0);
-    public static Vector3 one => new Vector3(1, 1, 1);
     public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 down => new Vector3(0, -1, 0);
     public static Vector3 left => new Vector3(-1, 0, 0);
     public static Vector3 right => new Vector3(1, 0, 0);
     public static Vector3 forward => new Vector3(0, 0, 1);
-    public static Vector3 back => new Vector3(0, 0, -1);
 
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -254,10 +249,7 @@ public static class Mathf
 
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Cos(float f) => (float)Math.Cos(f);
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Abs(float f) => Math.Abs(f);
     public static float Floor(float f) => (float)Math.Floor(f);
-    public static float Min(float a, float b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
@@ -291,9 +283,6 @@ public struct Color
         this.b = b;
         this.a = a;
     }
-
-    public static Color white => new Color(1, 1, 1);
-    public static Color gray => new Color(0.5f, 0.5f, 0.5f);
 }
 
 public struct Rect

@@ -58,19 +58,12 @@ public class Object
 
     /// <summary>
     /// A GameObject or a component's GameObject is cloned with its whole hierarchy and the
-    /// matching object returned; any other object is copied field by field.
+    /// matching object returned.
     /// </summary>
     public static T Instantiate<T>(T original) where T : Object
     {
-        if (original is GameObject || original is Component)
-        {
-            GameObject src = original is Component c ? c.gameObject : (GameObject)(Object)original;
-            return (T)Cloner.Clone(original, src.transform.position, src.transform.rotation, null, false);
-        }
-        T copy = (T)original.MemberwiseClone();
-        copy.name = original.name + "(Clone)";
-        copy.id = ++lastId;
-        return copy;
+        GameObject src = original is Component c ? c.gameObject : (GameObject)(Object)original;
+        return (T)Cloner.Clone(original, src.transform.position, src.transform.rotation, null, false);
     }
 
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>

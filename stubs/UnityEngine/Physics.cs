@@ -44,8 +44,6 @@ public class Rigidbody : Component
 {
     public Vector3 velocity;
     public bool isKinematic;
-    public bool useGravity = true;
-    public float mass = 1f;
     // World-space force to apply at the next fixed step.
     internal Vector3 force;
 
@@ -67,8 +65,6 @@ public class Collision
     /// <summary>The other collider.</summary>
     public Collider collider;
     public ContactPoint[] contacts;
-
-    public GameObject gameObject => collider.gameObject;
 }
 
 public struct RaycastHit
@@ -76,8 +72,6 @@ public struct RaycastHit
     public Collider collider;
     public Vector3 point;
     public float distance;
-
-    public Transform transform => collider != null ? collider.transform : null;
 }
 
 public struct LayerMask
@@ -103,7 +97,7 @@ public struct LayerMask
 
 public static class Physics
 {
-    public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+    internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
     // Pairs touching at the last step, keyed by collider ids.
     private static Pairs triggers = new();
@@ -137,7 +131,7 @@ public static class Physics
         {
             if (!rb.isKinematic)
             {
-                rb.velocity += rb.force / rb.mass * dt + (rb.useGravity ? gravity * dt : Vector3.zero);
+                rb.velocity += (rb.force + gravity) * dt;
                 rb.transform.position += rb.velocity * dt;
             }
             rb.force = Vector3.zero;

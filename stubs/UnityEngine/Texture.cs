@@ -30,8 +30,6 @@ public class Texture2D : Object
         pixels = new Color[width * height];
     }
 
-    public Color[] GetPixels() => (Color[])pixels.Clone();
-
     public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
     {
         Color[] block = new Color[blockWidth * blockHeight];
@@ -133,7 +131,7 @@ public static class ScreenCapture
     {
         Texture2D t = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         Color[] grey = new Color[t.width * t.height];
-        Array.Fill(grey, Color.gray);
+        Array.Fill(grey, new Color(0.5f, 0.5f, 0.5f));
         t.SetPixels(0, 0, t.width, t.height, grey);
         return t;
     }

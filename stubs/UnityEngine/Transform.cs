@@ -22,7 +22,6 @@ public class Transform : Component, IEnumerable<Transform>
         set => SetParent(value, true);
     }
 
-    public int childCount => children.Count;
 
     public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -68,8 +67,6 @@ public class Transform : Component, IEnumerable<Transform>
     }
 
     public Vector3 forward => rotation * Vector3.forward;
-    public Vector3 up => rotation * Vector3.up;
-    public Vector3 right => rotation * Vector3.right;
 
     /// <summary>Turns about the object's own axes.</summary>
     public void Rotate(float xAngle, float yAngle, float zAngle) =>

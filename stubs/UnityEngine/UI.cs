@@ -37,7 +37,7 @@ namespace UnityEngine.UI
     /// <summary>Objects made with a Graphic get a RectTransform.</summary>
     public class Graphic : UIBehaviour
     {
-        public Color color = Color.white;
+        public Color color = new Color(1, 1, 1);
 
         public RectTransform rectTransform => transform as RectTransform;
     }
@@ -65,7 +65,7 @@ namespace UnityEngine.UI
             private Action<float> listeners;
 
             public void AddListener(Action<float> call) => listeners += call;
-                public void Invoke(float value) => listeners?.Invoke(value);
+            public void Invoke(float value) => listeners?.Invoke(value);
         }
 
         private float min;
