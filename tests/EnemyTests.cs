@@ -56,7 +56,7 @@ public class EnemyTests : GameTest
 
         Assert.True(Named("Win").activeSelf);
         Assert.False(Scenes.PState.playing);
-        Assert.Single(Find<Logger>().events.Where(e => e.type == GameEvent.GameEventType.END_GAME_EVENT));
+        Assert.Single(Find<Logger>().events, e => e.type == GameEvent.GameEventType.END_GAME_EVENT);
         Do("wait 0.04");
         Assert.Equal((int)State.DEATH, Find<AI>().currentState);
     }
