@@ -55,6 +55,7 @@ public class EnemyTests : GameTest
         enemy.OnDamaged(10);
 
         Assert.True(Named("Win").activeSelf);
+        Assert.False(Named("HUD").activeSelf);
         Assert.False(Scenes.PState.playing);
         Assert.Single(Find<Logger>().events, e => e.type == GameEvent.GameEventType.END_GAME_EVENT);
         Do("wait 0.04");

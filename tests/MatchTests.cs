@@ -73,7 +73,7 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void GameOverAndWinShowTheirCanvasAndOpenTheEvaluation()
+    public void GameOverShowsItsCanvasAndOpensTheEvaluation()
     {
         Do("click QuitGame.GameOverMenu", "wait 0.04");
         Assert.True(Named("GameOver").activeSelf);
@@ -85,12 +85,6 @@ public class MatchTests : GameTest
         Assert.True(Named("LogDisplay").activeSelf);
         Assert.Equal(Find<Logger>().events.Count, Find<TimelineManager>().notches.Length);
         Assert.Same(Find<Logger>().shots.Last(), Find<EvaluatorPanelManager>().snapshot.sprite);
-
-        Do("click PauseMenu.GotoMenu", "wait 0.04");
-        NewGame();
-        Do("click QuitGame.WinMenu", "wait 0.04");
-        Assert.True(Named("Win").activeSelf);
-        Assert.False(Named("HUD").activeSelf);
     }
 
     [Fact]
