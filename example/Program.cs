@@ -14,7 +14,17 @@ public static class Program
         Start(args.Length > 0 ? args[0] : Application.persistentDataPath);
         string line;
         while (EditorApplication.isPlaying && (line = Console.ReadLine()) != null)
-            Commands.Run(line, Console.Out);
+        {
+            try
+            {
+                Commands.Run(line, Console.Out);
+            }
+            catch (Exception e)
+            {
+                // A mistyped command is reported and the game goes on.
+                Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+            }
+        }
     }
 
     // Builds the assets, loads the menu (scene 0) and runs its first frame.
