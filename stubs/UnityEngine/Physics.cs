@@ -147,13 +147,14 @@ public static class Physics
             {
                 foreach (SphereCollider oc in cols)
                 {
-                    if (oc.isTrigger || oc.go == rb.go || oc.attachedRigidbody == rb)
+                    if (oc.isTrigger || oc.go == rb.go)
                     {
                         continue;
                     }
                     double gap = Gap(bc, oc, out Vector3 n);
                     double depth = bc.radius + oc.radius - gap;
-                    if (depth <= 0)
+                    // The parent walk for the body's own children only where spheres overlap.
+                    if (depth <= 0 || oc.attachedRigidbody == rb)
                     {
                         continue;
                     }
