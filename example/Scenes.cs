@@ -115,6 +115,7 @@ public static class Scenes
             if (shrine is MushroomShrine)
             {
                 GameObject area = Child(go.transform, "Area");
+                area.tag = "Trigger";
                 SphereCollider trigger = area.AddComponent<SphereCollider>();
                 trigger.isTrigger = true;
                 trigger.radius = 5f;
@@ -300,16 +301,17 @@ public static class Scenes
         interact.IManager = inventory;
 
         GameObject ground = new GameObject("Ground");
-        ground.transform.position = new Vector3(0, -1000, 0);
-        ground.AddComponent<SphereCollider>().radius = 1000f;
+        // A sphere large enough to be flat where the match is played.
+        ground.transform.position = new Vector3(0, -1000000, 0);
+        ground.AddComponent<SphereCollider>().radius = 1000000f;
 
-        // Oasis borders: four triggers some 70 m out.
+        // Oasis borders: four triggers, each so large that it fills all beyond 70 m on its side.
         PlayerLeavesOasis oasis = player.AddComponent<PlayerLeavesOasis>();
         oasis.PState = PState;
-        oasis.borderNorth = Border("BorderNorth", new Vector3(0, 0, 120));
-        oasis.borderSouth = Border("BorderSouth", new Vector3(0, 0, -120));
-        oasis.borderEast = Border("BorderEast", new Vector3(120, 0, 0));
-        oasis.borderWest = Border("BorderWest", new Vector3(-120, 0, 0));
+        oasis.borderNorth = Border("BorderNorth", new Vector3(0, 0, 100070));
+        oasis.borderSouth = Border("BorderSouth", new Vector3(0, 0, -100070));
+        oasis.borderEast = Border("BorderEast", new Vector3(100070, 0, 0));
+        oasis.borderWest = Border("BorderWest", new Vector3(-100070, 0, 0));
 
         // Pickups in a ring at eye height, 45 degrees apart, the first straight ahead; the rubble
         // of slot 0 stands behind the start.
@@ -461,6 +463,11 @@ public static class Scenes
         pause.settPanel = UI(pauseCanvas.transform, "SettingsPanel").GetComponent<RectTransform>();
         pause.controlPanel = UI(pauseCanvas.transform, "ControlPanel").GetComponent<RectTransform>();
         pause.shrinePanel = UI(pauseCanvas.transform, "ShrinePanel").GetComponent<RectTransform>();
+        // Only the main panel shows, as a resume leaves them.
+        pause.savePanel.gameObject.SetActive(false);
+        pause.settPanel.gameObject.SetActive(false);
+        pause.controlPanel.gameObject.SetActive(false);
+        pause.shrinePanel.gameObject.SetActive(false);
         pause.PState = PState;
         pause.EState = EState;
         pause.player = player;
@@ -549,10 +556,11 @@ public static class Scenes
     static Collider Border(string name, Vector3 position)
     {
         GameObject go = new GameObject(name);
+        go.tag = "Trigger";
         go.transform.position = position;
         SphereCollider border = go.AddComponent<SphereCollider>();
         border.isTrigger = true;
-        border.radius = 50f;
+        border.radius = 100000f;
         return border;
     }
 

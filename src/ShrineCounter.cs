@@ -21,6 +21,7 @@ public class ShrineCounter : MonoBehaviour
 	private void Start () {
 	    countP = 0;
 	    countE = 0;
+	    playersShrinesCount = 0;
 	    enemysShrineDestroyed = false;
 	    isChanged = false;
 	}
@@ -41,8 +42,7 @@ public class ShrineCounter : MonoBehaviour
 		
 		if(countP > countOldP)
 		{
-			// Adds only the difference so the static total follows live shrines even if it started
-			// non-zero.
+			// Adds only the difference so the static total follows live shrines.
 			playersShrinesCount += (countP - countOldP);
 			countOldP = countP;
 		}

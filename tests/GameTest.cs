@@ -17,8 +17,6 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Directory.CreateDirectory(dir);
-        // A static of the first commit's that outlives scenes; a fresh process starts at 0.
-        ShrineCounter.playersShrinesCount = 0;
         Program.Start(dir);
     }
 

@@ -57,6 +57,8 @@ public class MatchTests : GameTest
         Tap("escape");
         Assert.Equal(0, Time.timeScale);
         Assert.True(Named("PauseMenu").activeSelf);
+        Assert.Equal(new[] { true, false, false, false, false },
+            new[] { "MainPanel", "SavePanel", "SettingsPanel", "ControlPanel", "ShrinePanel" }.Select(p => Named(p).activeInHierarchy));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Tap("escape");
         Assert.Equal(1, Time.timeScale);
@@ -67,9 +69,13 @@ public class MatchTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Assert.False(Named("PauseMenu").activeSelf);
 
+        // A shrine of this match leaves the next one calm.
+        Build(0, 3);
         Tap("escape");
         Do("click PauseMenu.GotoMenu", "wait 0.04");
         Assert.NotNull(Find<StartScene>());
+        NewGame();
+        Assert.Equal((int)StateStuff.State.CALM, Find<AI>().currentState);
     }
 
     [Fact]

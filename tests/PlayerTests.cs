@@ -14,15 +14,13 @@ public class PlayerTests : GameTest
         return Named("Player");
     }
 
-    // Breaks the enemy's skull and statue shrines, so hits count in full, and stills the enemy
-    // where the player can reach it.
-    static EnemyHealthManager EnemyAt(Vector3 position)
+    // Stills the enemy and breaks its skull and statue shrines, so hits count in full.
+    static EnemyHealthManager StillEnemy()
     {
+        Find<AI>().enabled = false;
         Break(21);
         Break(23);
         Break(25);
-        Find<AI>().enabled = false;
-        Named("Enemy").transform.position = position;
         return Find<EnemyHealthManager>();
     }
 
@@ -67,6 +65,10 @@ public class PlayerTests : GameTest
         Assert.True(Player().transform.position.y > ground + 0.3f);
         Do("wait 1.5");
         Assert.True(Scenes.PState.grounded);
+        // At rest it stays put.
+        Vector3 rest = Player().transform.position;
+        Do("wait 10");
+        Assert.InRange(Vector3.Distance(rest, Player().transform.position), 0, 0.01f);
     }
 
     [Fact]
@@ -106,10 +108,10 @@ public class PlayerTests : GameTest
         Assert.True(Player().GetComponent<PlayerJavelinThrow>().interrupted);
         Assert.Contains("playing: grunt", Screen());
 
-        // A border trigger takes 0.1 each physics step.
-        Player().transform.position = new Vector3(0, 1, 75);
+        // Two border triggers meet on the diagonal, each takes 0.1 each physics step.
+        Player().transform.position = new Vector3(72, 1, 72);
         Do("wait 1");
-        Assert.InRange(Scenes.PState.HP, 25.5f, 27);
+        Assert.InRange(Scenes.PState.HP, 20.5f, 22);
         Scenes.PState.HP = 0.05f;
         Do("wait 0.1");
         Assert.True(Named("GameOver").activeSelf);
@@ -119,7 +121,11 @@ public class PlayerTests : GameTest
     [Fact]
     public void ThrownJavelinHitsTheEnemyForItsSpeedAndReloads()
     {
-        EnemyHealthManager enemy = EnemyAt(new Vector3(0.4f, 1.35f, 8));
+        // 6 m from the enemy at its start, between its flower and skull shrines; the javelin
+        // flies through its mushroom shrine's area.
+        EnemyHealthManager enemy = StillEnemy();
+        Player().transform.position = Scenes.enemyStart + new Vector3(3, 0, -5.2f);
+        Turn(-30);
         PlayerJavelinThrow thrower = Player().GetComponent<PlayerJavelinThrow>();
         GameObject javelin = thrower.javelin;
 
@@ -141,7 +147,8 @@ public class PlayerTests : GameTest
     [Fact]
     public void ThrustHitsTheEnemyAndFire2CancelsACharge()
     {
-        EnemyAt(new Vector3(0.4f, 1.35f, 3.2f));
+        StillEnemy();
+        Named("Enemy").transform.position = new Vector3(0.4f, 1.35f, 3.2f);
 
         Do("press Fire1", "wait 0.5", "press Fire2", "wait 0.04", "release Fire1", "release Fire2", "wait 1");
         Assert.Equal(100, Scenes.EState.HP);

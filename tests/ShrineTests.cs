@@ -63,7 +63,7 @@ public class ShrineTests : GameTest
         Assert.Equal(0.5f, e.mortality);
         Assert.True(p.canSprint);
         Assert.True(e.mortal);
-        Assert.Equal(1, e.healthRegen);
+        Assert.Equal(0, e.healthRegen);
 
         // The player's: slot 0 stands beside the start, inside a mushroom shrine's area.
         float speed = p.maxSpeed, staminaRegen = p.staminaRegen;
@@ -85,8 +85,7 @@ public class ShrineTests : GameTest
         Assert.Equal(staminaRegen, p.staminaRegen);
         Build(0, 5);
         Assert.Equal(2, p.healthRegen);
-        Named("Player").transform.position = new Vector3(0, 1, 10);
-        Do("wait 0.1");
+        Break(0);
         Assert.Equal(0.5f, p.healthRegen);
     }
 
