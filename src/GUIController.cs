@@ -100,8 +100,8 @@ public class GUIController : MonoBehaviour
 	    
 	    for (int i = 0; i < shrines.Length; i++)
 	    {
-	        // Every slot must be filled, since null entries are not skipped.
-	        if (!shrines[i].isBuilt)
+	        // Empty slots and unbuilt sites count for nobody.
+	        if (shrines[i] == null || !shrines[i].isBuilt)
 	            continue;
 	        // Type numbers follow the menu order: 1 crystal, 2 statue, 3 flower, 4 skull, 5
 	        // mushroom.

@@ -50,7 +50,7 @@ public class Interact : MonoBehaviour
                 radialSpawned = true;
                 GUIController.Instance().SpawnRadialMenu(PShrineData.items);
             }
-            if (Input.GetKeyUp("q"))
+            if (Input.GetKeyUp("q") && radialSpawned)
             {
                 radialSpawned = false;
                 // Choice -1 means the centre button (cancel) and -2 means nothing was selected

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -63,6 +64,22 @@ public class Save
     public int[] shrines;
 }
 
+/// <summary>
+/// Lets a save file name only the types a Save holds: the game's own and the list of the log.
+/// </summary>
+public class SaveBinder : SerializationBinder
+{
+    public override System.Type BindToType(string assemblyName, string typeName)
+    {
+        if (typeName == typeof(List<GameEvent>).FullName)
+            return typeof(List<GameEvent>);
+        System.Type type = typeof(Save).Assembly.GetType(typeName);
+        if (type == null)
+            throw new SerializationException("A save can't hold " + typeName);
+        return type;
+    }
+}
+
 public class LoadGame : MonoBehaviour
 {
     public PlayerState PState;
@@ -96,7 +113,7 @@ public class LoadGame : MonoBehaviour
                 return;
             case 1:
                 {
-                    BinaryFormatter bf = new BinaryFormatter();
+                    BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
                     file = File.Open(Application.persistentDataPath + "/save1" + ".sav", FileMode.Open);
                     snapFile = File.Open(Application.persistentDataPath + "/save1" + ".snap", FileMode.Open);
                     save = (Save)bf.Deserialize(file);
@@ -105,7 +122,7 @@ public class LoadGame : MonoBehaviour
                 break;
             case 2:
                 {
-                    BinaryFormatter bf = new BinaryFormatter();
+                    BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
                     file = File.Open(Application.persistentDataPath + "/save2" + ".sav", FileMode.Open);
                     snapFile = File.Open(Application.persistentDataPath + "/save2" + ".snap", FileMode.Open);
                     save = (Save)bf.Deserialize(file);
@@ -114,7 +131,7 @@ public class LoadGame : MonoBehaviour
                 break;
             case 3:
                 {
-                    BinaryFormatter bf = new BinaryFormatter();
+                    BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
                     file = File.Open(Application.persistentDataPath + "/save3" + ".sav", FileMode.Open);
                     snapFile = File.Open(Application.persistentDataPath + "/save3" + ".snap", FileMode.Open);
                     save = (Save)bf.Deserialize(file);

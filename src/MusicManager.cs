@@ -77,28 +77,28 @@ public class MusicManager : MonoBehaviour
                 {
                     case 0:
                         newClip = calmMusic[Random.Range(0, calmMusic.Length)];
-                        while(newClip == musicSource.clip)
+                        while(newClip == musicSource.clip && calmMusic.Length > 1)
                         {
                             newClip = calmMusic[Random.Range(0, calmMusic.Length)];
                         }
                         break;
                     case 1:
                         newClip = alertedMusic[Random.Range(0, alertedMusic.Length)];
-                        while (newClip == musicSource.clip)
+                        while (newClip == musicSource.clip && alertedMusic.Length > 1)
                         {
                             newClip = alertedMusic[Random.Range(0, alertedMusic.Length)];
                         }
                         break;
                     case 2:
                         newClip = enragedMusic[Random.Range(0, enragedMusic.Length)];
-                        while (newClip == musicSource.clip)
+                        while (newClip == musicSource.clip && enragedMusic.Length > 1)
                         {
                             newClip = enragedMusic[Random.Range(0, enragedMusic.Length)];
                         }
                         break;
                     case 3:
                         newClip = furiousMusic[Random.Range(0, furiousMusic.Length)];
-                        while (newClip == musicSource.clip)
+                        while (newClip == musicSource.clip && furiousMusic.Length > 1)
                         {
                             newClip = furiousMusic[Random.Range(0, furiousMusic.Length)];
                         }

@@ -3,7 +3,9 @@ using UnityEngine;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine.UI;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 public class PauseMenu : MonoBehaviour
 {
@@ -80,7 +82,7 @@ public class PauseMenu : MonoBehaviour
     {
         if(File.Exists(Application.persistentDataPath + "/save1" + ".sav"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
             FileStream file = File.Open(Application.persistentDataPath + "/save1" + ".sav", FileMode.Open);
             Save save = (Save)bf.Deserialize(file);
             file.Close();
@@ -95,7 +97,7 @@ public class PauseMenu : MonoBehaviour
         }
         if (File.Exists(Application.persistentDataPath + "/save2" + ".sav"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
             FileStream file = File.Open(Application.persistentDataPath + "/save2" + ".sav", FileMode.Open);
             Save save = (Save)bf.Deserialize(file);
             file.Close();
@@ -112,7 +114,7 @@ public class PauseMenu : MonoBehaviour
         }
         if (File.Exists(Application.persistentDataPath + "/save3" + ".sav"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
             FileStream file = File.Open(Application.persistentDataPath + "/save3" + ".sav", FileMode.Open);
             Save save = (Save)bf.Deserialize(file);
             file.Close();
@@ -140,7 +142,11 @@ public class PauseMenu : MonoBehaviour
 
     public void EndGame()
     {
+#if UNITY_EDITOR
         EditorApplication.isPlaying = false;
+#else
+        Application.Quit();
+#endif
     }
 
     public void GotoMenu()
@@ -226,6 +232,7 @@ public class PauseMenu : MonoBehaviour
             i++;
         }
         byte[] imageBytes = snapSheet.EncodeToJPG();
+        Destroy(snapSheet);
 
         sfname = "save" + slot.ToString() + ".snap";
         file = File.Create(Application.persistentDataPath + "/" + sfname);

@@ -10,6 +10,7 @@ public class Rubble : Shribble {
     public bool typeChosen;
 
     private Shrine shrinePrefab;
+    private Material clothMaterial;
 
     public float progress;
 
@@ -46,15 +47,7 @@ public class Rubble : Shribble {
         {
             shrinePrefab = shrine;
             this.isPlayers = isPlayers;
-            foreach (Transform t in shrinePrefab.transform)
-            {
-                if (t.gameObject.name == "Cloth")
-                {
-                    Renderer renderer = t.gameObject.GetComponent<Renderer>();
-                    renderer.material = clothMaterial;
-                    break;
-                }
-            }
+            this.clothMaterial = clothMaterial;
 
             effect = Instantiate(effectPrefab);
             effect.transform.SetParent(transform);
@@ -69,6 +62,16 @@ public class Rubble : Shribble {
     public void BuildShrine()
     {
         Shrine newShrine = Instantiate(shrinePrefab);
+        // The cloth is set on the copy, so the prefab shared by other sites keeps its own.
+        foreach (Transform t in newShrine.transform)
+        {
+            if (t.gameObject.name == "Cloth")
+            {
+                Renderer renderer = t.gameObject.GetComponent<Renderer>();
+                renderer.material = clothMaterial;
+                break;
+            }
+        }
         newShrine.type = type;                       
         // The rubble stays as slot data while hidden, so its type is cleared to keep it from
         // counting as a shrine.
@@ -126,6 +129,7 @@ public class Rubble : Shribble {
             // Teardown starts at 1 - progress so it reverses from the current point; at 0.3 built
             // it plays from 0.7.
             animator.Play("Destroy", 0, 1 - progress);
+            beingDestroyed = true;
             changeOccured = true;
         }
     }

@@ -60,7 +60,7 @@ public class ShrineManager : MonoBehaviour
         // player type 3 saves 3 and an enemy type 3 saves -3.
         int[] save = new int[26];
         for (int i = 0; i < 26; i++)
-            save[i] = shribbles[i].isPlayers ? shribbles[i].type : -shribbles[i].type;
+            save[i] = shribbles[i] == null ? 0 : shribbles[i].isPlayers ? shribbles[i].type : -shribbles[i].type;
         return save;
     }
 

@@ -3,7 +3,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.IO;
 using UnityEngine.UI;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 public class StartScene : MonoBehaviour
 {
@@ -49,7 +51,7 @@ public class StartScene : MonoBehaviour
     {
         if(File.Exists(Application.persistentDataPath + "/save1" + ".sav"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
             FileStream file = File.Open(Application.persistentDataPath + "/save1" + ".sav", FileMode.Open);
             Save save = (Save)bf.Deserialize(file);
             file.Close();
@@ -60,7 +62,7 @@ public class StartScene : MonoBehaviour
         }
         if (File.Exists(Application.persistentDataPath + "/save2" + ".sav"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
             FileStream file = File.Open(Application.persistentDataPath + "/save2" + ".sav", FileMode.Open);
             Save save = (Save)bf.Deserialize(file);
             file.Close();
@@ -72,7 +74,7 @@ public class StartScene : MonoBehaviour
         }
         if (File.Exists(Application.persistentDataPath + "/save3" + ".sav"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveBinder() };
             FileStream file = File.Open(Application.persistentDataPath + "/save3" + ".sav", FileMode.Open);
             Save save = (Save)bf.Deserialize(file);
             file.Close();

@@ -44,8 +44,8 @@ public class TimelineManager : MonoBehaviour
 
             int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
             // Fraction of the match elapsed, 0 at the first log entry and 1 at the last. If both
-            // have the same time the divisor is zero and the float result is NaN or infinity.
-            float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+            // have the same time every entry sits at 0.
+            float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
             // Maps the fraction into the 0.067 to 0.933 band of the parent width; for example
             // tscale 0.5 gives 0.067*0.5 + 0.933*0.5 = 0.5, the centre.
             notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
@@ -82,7 +82,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "The game has concluded";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -102,7 +102,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -135,7 +135,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "The game has concluded";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -156,7 +156,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -174,7 +174,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -207,7 +207,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "The game has concluded";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -227,7 +227,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -244,7 +244,7 @@ public class TimelineManager : MonoBehaviour
                 notchScript.detailed = "";
 
                 int currentTime = ge.ts.seconds + ge.ts.minutes * 60;
-                float tscale = (1.0f * currentTime - minTime) / (maxTime - minTime);
+                float tscale = (1.0f * currentTime - minTime) / Mathf.Max(1, maxTime - minTime);
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchorMax = new Vector2(0.067f * (1 - tscale) + 0.933f * tscale, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
@@ -283,8 +283,8 @@ public class TimelineManager : MonoBehaviour
             int endTime = te.seconds + te.minutes * 60;
             int startTime = secsac + 60 * minsac;
 
-            float tscaleendTime = (1.0f * endTime - minTime) / (maxTime - minTime);
-            float tscaleStartTime = (1.0f * startTime - minTime) / (maxTime - minTime);
+            float tscaleendTime = (1.0f * endTime - minTime) / Mathf.Max(1, maxTime - minTime);
+            float tscaleStartTime = (1.0f * startTime - minTime) / Mathf.Max(1, maxTime - minTime);
 
             GameObject notch;
             // Zero-length entries become a single notch; longer ones become a group stretched
@@ -328,6 +328,10 @@ public class TimelineManager : MonoBehaviour
         // one subnotch; slots left unused stay null, which ZoomChange skips.
         detailedNotches = new GameObject[log.Count];
         DisplayDetailed(events, log);
+        // The new subnotches take the zoom already chosen.
+        int state = oldState;
+        oldState = 0;
+        ZoomChange(state);
     }
 
     private void DisplayDetailed<T>(List<T> events, List<GameEvent> log) where T : TimelineEvent

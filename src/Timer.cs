@@ -29,7 +29,7 @@ public class Timer : MonoBehaviour {
 			return;
 		
 		// Crystal shrine's 0.9 flow makes the match clock run slower than real time.
-		currentTime += Time.deltaTime * Time.timeScale * GData.timeFlowSpeed;
+		currentTime += Time.deltaTime * GData.timeFlowSpeed;
 		if(currentTime >= endTime)
 		{
 			QGame.GameOverMenu();

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -94,7 +96,7 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void MusicFollowsTheEnemysMoodAndMovesOnAfterAPause()
+    public async Task MusicFollowsTheEnemysMoodAndMovesOnAfterAPause()
     {
         MusicManager music = Find<MusicManager>();
         Assert.StartsWith("calm", music.musicSource.clip.name);
@@ -112,5 +114,13 @@ public class MatchTests : GameTest
         Assert.True(music.musicSource.isPlaying);
         Assert.StartsWith("alerted", music.musicSource.clip.name);
         Assert.NotSame(played, music.musicSource.clip);
+
+        // A mood with a single track plays it again.
+        music.alertedMusic = new[] { music.musicSource.clip };
+        music.musicSource.Stop();
+        Do("wait 0.04");
+        music.timer = 0.05f;
+        await Task.Run(() => Do("wait 0.1")).WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.True(music.musicSource.isPlaying);
     }
 }

@@ -24,6 +24,8 @@ public class MenuTests : GameTest
     {
         NewGame();
         Find<Timer>().SetTime(65);
+        // A cleared slot saves as empty.
+        ShrineManager.Instance().Set(null, 5);
         Do("wait 0.02", "click PauseMenu.SaveGame 2");
 
         Assert.True(File.Exists(Path.Combine(dir, "save2.sav")));

@@ -13,8 +13,11 @@ public class ShrineTests : GameTest
     public void ChooseWithTheRadialMenuAndBuildByHoldingE()
     {
         Rubble rubble = (Rubble)Slot(0);
-        // Too few resources: the choice pays nothing and sets nothing.
+        // "q" held from elsewhere and let go at the rubble opens no menu and closes none.
+        Do("press q", "wait 0.04");
         Turn(180);
+        Do("release q", "wait 0.04");
+        // Too few resources: the choice pays nothing and sets nothing.
         ChooseShrine(0, 100);
         Assert.False(rubble.typeChosen);
         Turn(180);
@@ -37,8 +40,12 @@ public class ShrineTests : GameTest
         Do("wait 3");
         Assert.Same(rubble, Slot(0));
 
+        // An enemy shrine of the same kind built meanwhile keeps its own cloth.
+        Build(1, -1);
         Do("press e", "wait 3.2", "release e", "wait 0.04");
         Assert.True(Slot(0) is CrystalShrine && Slot(0).isPlayers && Slot(0).isBuilt);
+        Assert.Same(Scenes.PShrineData.clothMaterial, Slot(0).GetComponentsInChildren<Renderer>().Single().material);
+        Assert.Same(Scenes.EShrineData.clothMaterial, Slot(1).GetComponentsInChildren<Renderer>().Single().material);
         Assert.False(rubble.gameObject.activeSelf);
         Assert.Contains("PlayerCrystalShrines: 1", Screen());
     }

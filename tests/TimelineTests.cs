@@ -72,6 +72,11 @@ public class TimelineTests : GameTest
         Do("click TimelineManager.ZoomChange 2", "wait 0.04");
         Assert.All(subnotches, n => Assert.True(n.activeSelf));
         Assert.Equal(new Color(1, 0, 0, 0.6f), subnotches[1].GetComponent<Image>().color);
+        // Another view drawn while zoomed in shows its subnotches at once.
+        Do("click EvaluatorPanelManager.DisplayEvaluated 0", "wait 0.04");
+        subnotches = timeline.detailedNotches.Where(n => n != null).ToArray();
+        Assert.Equal(2, subnotches.Length);
+        Assert.All(subnotches, n => Assert.True(n.activeSelf));
     }
 
     [Fact]

@@ -427,6 +427,12 @@ public static class Application
         }
         set => dataPath = value;
     }
+
+    /// <summary>A player build's quit: the host's loop stops, as it does when play mode ends.</summary>
+    public static void Quit()
+    {
+        UnityEditor.EditorApplication.isPlaying = false;
+    }
 }
 
 /// <summary>Kept in the text file "prefs" under persistentDataPath, written on each change.</summary>
