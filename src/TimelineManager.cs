@@ -264,26 +264,26 @@ public class TimelineManager : MonoBehaviour
         
         foreach (GameObject notch in notches)
             Destroy(notch);
-        foreach (GameObject notch2 in detailedNotches)
-            Destroy(notch2);
+        foreach (GameObject subnotch in detailedNotches)
+            Destroy(subnotch);
 
         notches = new GameObject[events.Count];
         int i = 0;
         foreach (T te in events)
         {
-            int minsac = te.minutes;
+            int startMinutes = te.minutes;
             // Start of the span is end minus timeLength, borrowing minutes while the seconds are
             // negative; for example 3:10 with length 25 gives 2:45.
-            int secsac = te.seconds - te.timeLength;
-            while (secsac < 0) {
-                secsac += 60;
-                minsac -= 1;
+            int startSeconds = te.seconds - te.timeLength;
+            while (startSeconds < 0) {
+                startSeconds += 60;
+                startMinutes -= 1;
             }
 
             int endTime = te.seconds + te.minutes * 60;
-            int startTime = secsac + 60 * minsac;
+            int startTime = startSeconds + 60 * startMinutes;
 
-            float tscaleendTime = (1.0f * endTime - minTime) / Mathf.Max(1, maxTime - minTime);
+            float tscaleEndTime = (1.0f * endTime - minTime) / Mathf.Max(1, maxTime - minTime);
             float tscaleStartTime = (1.0f * startTime - minTime) / Mathf.Max(1, maxTime - minTime);
 
             GameObject notch;
@@ -296,17 +296,17 @@ public class TimelineManager : MonoBehaviour
                 notch.GetComponent<TimelineNotch>().time = te.minutes + ":" + te.seconds.ToString("D2");
                 // Unlike the other views, these notches use the full 0 to 1 width with no side
                 // margin.
-                notch.GetComponent<RectTransform>().anchorMin = new Vector2((0.0f) * (1 - tscaleendTime) + 1 * tscaleendTime, 0.5f);
-                notch.GetComponent<RectTransform>().anchorMax = new Vector2((0.0f) * (1 - tscaleendTime) + 1 * tscaleendTime, 0.5f);
+                notch.GetComponent<RectTransform>().anchorMin = new Vector2((0.0f) * (1 - tscaleEndTime) + 1 * tscaleEndTime, 0.5f);
+                notch.GetComponent<RectTransform>().anchorMax = new Vector2((0.0f) * (1 - tscaleEndTime) + 1 * tscaleEndTime, 0.5f);
                 notch.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
 
             }
             else
             {
                 notch = Instantiate(groupPrefab, transform);
-                notch.GetComponent<TimelineNotch>().time = minsac + ":" + secsac.ToString("D2") + " - " + te.minutes + ":" + te.seconds.ToString("D2");
+                notch.GetComponent<TimelineNotch>().time = startMinutes + ":" + startSeconds.ToString("D2") + " - " + te.minutes + ":" + te.seconds.ToString("D2");
                 notch.GetComponent<RectTransform>().anchorMin = new Vector2((0.0f) *(1 -tscaleStartTime) + 1 * tscaleStartTime, 0f);
-                notch.GetComponent<RectTransform>().anchorMax = new Vector2((0.0f) * (1-tscaleendTime) + 1 * tscaleendTime, 1f);
+                notch.GetComponent<RectTransform>().anchorMax = new Vector2((0.0f) * (1-tscaleEndTime) + 1 * tscaleEndTime, 1f);
                 // Zeroing both offsets makes the group rect fill exactly the area between its
                 // anchors.
                 notch.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
