@@ -14,7 +14,7 @@ public class Interact : MonoBehaviour
     {
 	    // Highlight and input are handled only while the ray keeps hitting the same object as last
 	    // frame; a switch to another object counts as losing sight.
-	    if ((IsObservingObject()))
+	    if (IsObservingObject())
         {
             observedObject.Highlight();
             

@@ -42,7 +42,7 @@ public class ShrineManager : MonoBehaviour
             if (shribble.isBuilt && (shribbles[index] == null || !shribbles[index].isBuilt))
             {
                 if (BuiltEvent != null)
-                    BuiltEvent((shribble as Shrine));
+                    BuiltEvent(shribble as Shrine);
             }
             else if (shribbles[index] != null && !shribble.isBuilt && shribbles[index].isBuilt)
             {
